@@ -73,7 +73,8 @@ namespace XMailUtil
         /// 删除收件箱邮件
         public override bool DeleteInboxMail(bool isAll) 
         {
-            // Deletes from whichever folder Send or Receive last set, and isAll is not consulted.
+            // Empties the Receive folder; isAll is not consulted.
+            MailPath = @"..\XMail\Receive";
             bool exists = Directory.Exists(MailPath);
             if (!exists) return false;
             string[] files = Directory.GetFiles(MailPath);
