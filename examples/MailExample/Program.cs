@@ -7,6 +7,7 @@ namespace MailExample
     /// <summary>
     /// Sends, receives and deletes mail through the transport named first on the command line:
     ///   xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete
+    ///   jmail send SUBJECT CONTENT | jmail receive [TITLE_PREFIX] [NUMBER|all] | jmail getmail
     /// </summary>
     public static class Program
     {
@@ -15,12 +16,14 @@ namespace MailExample
             if (args.Length < 2)
             {
                 Console.WriteLine("usage: MailExample.exe xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete");
+                Console.WriteLine("       MailExample.exe jmail send SUBJECT CONTENT | jmail receive [TITLE_PREFIX] [NUMBER|all] | jmail getmail");
                 return 2;
             }
             Emails mails;
             switch (args[0])
             {
                 case "xmail": mails = new XMails(); break;
+                case "jmail": mails = new JMails(); break;
                 default: Console.WriteLine("unknown transport: " + args[0]); return 2;
             }
             mails.SMTP_Server = MailConfig.GetConfig(MailServerType.Smtp);
@@ -34,17 +37,27 @@ namespace MailExample
                 case "send":
                     message.MsgSubject = Arg(args, 2);
                     message.MsgContent = Arg(args, 3);
+                    message.MailFrom = mails.SMTP_Server.ServerUsername;
+                    message.MailTo = mails.POP3_Server.ServerUsername;
                     ok = mails.Send(message);
                     break;
                 case "receive":
                     mails.MatchingTitle = Arg(args, 2);
                     mails.ReceiveAndDelete = Arg(args, 3) == "delete";
-                    ok = mails.Receive(message, false, 0);
+                    int delMsgID;
+                    int.TryParse(Arg(args, 3), out delMsgID);
+                    ok = mails.Receive(message, Arg(args, 3) == "all", delMsgID);
                     foreach (MailMessageInfo mail in mails.MessageQueue)
                         Console.WriteLine("{0}\t{1}\t{2}\t{3}", mail.MessageID, mail.MailFrom, mail.MsgSubject, mail.MsgContent);
                     break;
                 case "delete":
                     ok = mails.DeleteInboxMail(true);
+                    break;
+                case "getmail":
+                    MailServerInfo pop3 = mails.POP3_Server;
+                    foreach (var mail in ((JMails)mails).GetMail(pop3.MailServer, pop3.ServerUsername, pop3.ServerPassword, pop3.MailPort))
+                        Console.WriteLine("{0} -> {1}", mail.Key, mail.Value);
+                    ok = true;
                     break;
                 default: Console.WriteLine("unknown command: " + args[1]); return 2;
             }
