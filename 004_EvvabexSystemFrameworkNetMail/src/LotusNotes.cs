@@ -223,10 +223,8 @@ namespace Evvabex.SystemFramework.Net.Mail
                         }
 
                         no++;
-                        // The count is checked after increment, so up to CHECK_MAIL_MAX_COUNT + 1
-                        // matching messages are taken; with a maximum of 10 the loop stops after
-                        // the 11th.
-                        if (reveCount > this.CHECK_MAIL_MAX_COUNT)
+                        // At most CHECK_MAIL_MAX_COUNT matching messages are taken a pass.
+                        if (reveCount >= this.CHECK_MAIL_MAX_COUNT)
                             break;
                     }
                 }

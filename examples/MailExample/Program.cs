@@ -1,12 +1,15 @@
 using System;
 using Evvabex.SystemFramework.Net.Mail;
 using XMailUtil;
+using NotesMail;
 
 namespace MailExample
 {
     /// <summary>
     /// Sends, receives and deletes mail through the transport named first on the command line:
     ///   xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete
+    ///   notes send SUBJECT CONTENT TO [ATTACHMENT...] | notes receive [TITLE_PREFIX] [delete]
+    ///   notesmail send SUBJECT CONTENT TO[,TO...] [ATTACHMENT]
     /// </summary>
     public static class Program
     {
@@ -17,14 +20,17 @@ namespace MailExample
                 Console.WriteLine("usage: MailExample.exe xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete");
                 return 2;
             }
+            if (args[0] == "notesmail") return NotesMailSend(args);
             Emails mails;
             switch (args[0])
             {
                 case "xmail": mails = new XMails(); break;
+                case "notes": mails = new LotusNotes(); break;
                 default: Console.WriteLine("unknown transport: " + args[0]); return 2;
             }
             mails.SMTP_Server = MailConfig.GetConfig(MailServerType.Smtp);
             mails.POP3_Server = MailConfig.GetConfig(MailServerType.Pop3);
+            if (mails is LotusNotes) mails.POP3_Server = MailConfig.GetConfig(MailServerType.NotesMail);
             mails.MailReceiving += m => Console.WriteLine(m.MsgSubject);
 
             bool ok;
@@ -34,6 +40,8 @@ namespace MailExample
                 case "send":
                     message.MsgSubject = Arg(args, 2);
                     message.MsgContent = Arg(args, 3);
+                    message.MailTo = Arg(args, 4);
+                    for (int i = 5; i < args.Length; i++) message.AddAttachment(args[i]);
                     ok = mails.Send(message);
                     break;
                 case "receive":
@@ -50,6 +58,16 @@ namespace MailExample
             }
             Console.WriteLine(ok ? "OK" : "FAILED: " + mails.ErrorMessage);
             return ok ? 0 : 1;
+        }
+
+        private static int NotesMailSend(string[] args)
+        {
+            var notes = new SendNotesMail(MailConfig.GetConfig(MailServerType.NotesMail).ServerPassword);
+            string to = Arg(args, 4);
+            if (to.Contains(",")) notes.Send(to.Split(','), Arg(args, 2), Arg(args, 3), Arg(args, 5));
+            else notes.Send(to, Arg(args, 2), Arg(args, 3), Arg(args, 5));
+            Console.WriteLine("OK");
+            return 0;
         }
 
         private static string Arg(string[] args, int index)
