@@ -42,65 +42,63 @@ namespace Domino
 
         public NotesDbDirectory GetDbDirectory(string server)
         {
-            return new NotesDbDirectory(this, server);
+            return new NotesDbDirectory(() => GetDatabase(server, Settings["MailFile"], false));
         }
     }
 
     public class NotesDbDirectory
     {
-        private readonly NotesSession session;
-        private readonly string server;
+        private readonly Func<NotesDatabase> openMail;
 
-        internal NotesDbDirectory(NotesSession session, string server)
+        internal NotesDbDirectory(Func<NotesDatabase> openMail)
         {
-            this.session = session;
-            this.server = server;
+            this.openMail = openMail;
         }
 
         public NotesDatabase OpenMailDatabase()
         {
-            return session.GetDatabase(server, session.Settings["MailFile"], false);
+            return openMail();
         }
     }
 
     public class NotesDatabase
     {
-        private readonly NotesSession session;
-        private readonly string path;
+        internal readonly NotesSession Session;
+        internal readonly string Folder;
 
-        internal NotesDatabase(NotesSession session, string path)
+        internal NotesDatabase(NotesSession session, string folder)
         {
-            this.session = session;
-            this.path = path;
+            Session = session;
+            Folder = folder;
         }
 
         public NotesDocument CreateDocument()
         {
-            return new NotesDocument(session, null);
+            return new NotesDocument(Session, null);
         }
 
         public NotesView GetView(string name)
         {
-            return new NotesView(session, Path.Combine(path, name));
+            return new NotesView(this, name);
         }
     }
 
     public class NotesView
     {
-        private readonly NotesSession session;
+        private readonly NotesDatabase db;
         private readonly string folder;
 
-        internal NotesView(NotesSession session, string folder)
+        internal NotesView(NotesDatabase db, string name)
         {
-            this.session = session;
-            this.folder = folder;
+            this.db = db;
+            folder = Path.Combine(db.Folder, name);
         }
 
         private NotesDocument Open(Func<string, bool> which)
         {
             string file = !Directory.Exists(folder) ? null
                 : Directory.GetFiles(folder).OrderBy(f => f, StringComparer.Ordinal).LastOrDefault(which);
-            return file == null ? null : NotesDocument.Load(session, file);
+            return file == null ? null : NotesDocument.Load(db.Session, file);
         }
 
         public NotesDocument GetLastDocument()
