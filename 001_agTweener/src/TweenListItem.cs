@@ -161,15 +161,11 @@ namespace agTweener
             // current.time records the elapsed seconds, including on the completing tick, so the
             // onUpdate fallback can report progress.
             current.time = currentInterval.TotalSeconds;
-            // The tick that pushes the elapsed time past the duration raises Completed and
-            // returns. Nothing is eased or applied on that tick, so the target keeps the values
-            // from the previous tick. A tick landing exactly on the duration still runs the easing
-            // below.
-            if (currentInterval > timeframe)
-            {
-                OnCompleted(EventArgs.Empty);
-                return;
-            }
+            // The tick that pushes the elapsed time past the duration eases and applies the values
+            // at the full duration, then raises Completed at the end of this method.
+            bool completing = currentInterval > timeframe;
+            if (completing)
+                currentInterval = timeframe;
             // The Equations class wants values in seconds, so we'll convert this to a double
             double time = (double)currentInterval.TotalMilliseconds / 1000;
             double duration = (double)timeframe.TotalMilliseconds / 1000;
@@ -297,6 +293,8 @@ namespace agTweener
                 }
                 _onUpdate(_onUpdateParams);
             }
+            if (completing)
+                OnCompleted(EventArgs.Empty);
         }
 
         /// <summary>
