@@ -197,10 +197,8 @@ namespace Evvabex.SystemFramework.Net.Mail
                         client.DeleteMessage(i);
 
 
-                    // The loop stops once the count passes CHECK_MAIL_MAX_COUNT, so up to
-                    // CHECK_MAIL_MAX_COUNT + 1 messages are handled. For example, a limit of 10
-                    // gives 11.
-                    if (newMailCount > CHECK_MAIL_MAX_COUNT)
+                    // The loop stops once CHECK_MAIL_MAX_COUNT messages are taken in this pass.
+                    if (newMailCount >= CHECK_MAIL_MAX_COUNT)
                         break;
                 }
 

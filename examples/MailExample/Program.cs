@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Evvabex.SystemFramework.Net.Mail;
 using XMailUtil;
 
@@ -7,6 +8,8 @@ namespace MailExample
     /// <summary>
     /// Sends, receives and deletes mail through the transport named first on the command line:
     ///   xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete
+    ///   openmail send SUBJECT CONTENT [ATTACHMENT...] | openmail receive [TITLE_PREFIX] [delete]
+    /// openmail sends to the POP3 user's own mailbox.
     /// </summary>
     public static class Program
     {
@@ -15,12 +18,14 @@ namespace MailExample
             if (args.Length < 2)
             {
                 Console.WriteLine("usage: MailExample.exe xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete");
+                Console.WriteLine("       MailExample.exe openmail send SUBJECT CONTENT [ATTACHMENT...] | openmail receive [TITLE_PREFIX] [delete]");
                 return 2;
             }
             Emails mails;
             switch (args[0])
             {
                 case "xmail": mails = new XMails(); break;
+                case "openmail": mails = new OpenMails(); break;
                 default: Console.WriteLine("unknown transport: " + args[0]); return 2;
             }
             mails.SMTP_Server = MailConfig.GetConfig(MailServerType.Smtp);
@@ -34,6 +39,9 @@ namespace MailExample
                 case "send":
                     message.MsgSubject = Arg(args, 2);
                     message.MsgContent = Arg(args, 3);
+                    message.MailTo = mails.POP3_Server.ServerUsername;
+                    for (int i = 4; i < args.Length; i++)
+                        message.AddAttachment(args[i]);
                     ok = mails.Send(message);
                     break;
                 case "receive":
@@ -42,6 +50,9 @@ namespace MailExample
                     ok = mails.Receive(message, false, 0);
                     foreach (MailMessageInfo mail in mails.MessageQueue)
                         Console.WriteLine("{0}\t{1}\t{2}\t{3}", mail.MessageID, mail.MailFrom, mail.MsgSubject, mail.MsgContent);
+                    foreach (MailMessageInfo mail in mails.MessageQueue)
+                        foreach (string file in mail.AttachmentFiles ?? new List<string>())
+                            Console.WriteLine("{0}\tattachment: {1}", mail.MessageID, file);
                     break;
                 case "delete":
                     ok = mails.DeleteInboxMail(true);
