@@ -13,10 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>
-    /// OpenMails through the local Postfix (SMTP 127.0.0.1:25) and Dovecot (POP3 127.0.0.1:110), on
-    /// the mailbox openmailuser only, emptied before each test.
-    /// </summary>
+    /// <summary>OpenMails through the local Postfix and Dovecot, on mailbox openmailuser, emptied before each test.</summary>
     public class OpenMailsTests : IDisposable
     {
         private const string User = "openmailuser", Password = "openmailuser-pw", Address = "openmailuser@localhost";
@@ -35,11 +32,8 @@ namespace Tests
 
         private static OpenMails Mails(string pop3Password = Password)
         {
-            return new OpenMails
-            {
-                SMTP_Server = new MailServerInfo { MailServer = "127.0.0.1", MailPort = 25, ServerUsername = User, ServerPassword = Password },
-                POP3_Server = new MailServerInfo { MailServer = "127.0.0.1", MailPort = 110, ServerUsername = User, ServerPassword = pop3Password }
-            };
+            var smtp = new MailServerInfo { MailServer = "127.0.0.1", MailPort = 25, ServerUsername = User, ServerPassword = Password };
+            return new OpenMails { SMTP_Server = smtp, POP3_Server = new MailServerInfo { MailServer = "127.0.0.1", MailPort = 110, ServerUsername = User, ServerPassword = pop3Password } };
         }
 
         private static T Pop3<T>(Func<Pop3Client, T> use)
@@ -59,20 +53,19 @@ namespace Tests
             return Pop3(p => Enumerable.Range(0, p.Count).Select(i => p.GetMessageHeaders(i)[HeaderId.Subject]).ToArray());
         }
 
-        /// <summary>Postfix delivers in the background: waits (at most 10 s) for the mailbox to hold count mails.</summary>
+        // Postfix delivers in the background: waits at most 10 s.
         private static void WaitFor(int count)
         {
             for (int i = 0; i < 50 && Pop3(p => p.Count) < count; i++)
                 Thread.Sleep(200);
         }
 
-        /// <summary>Sends through OpenMails and waits for delivery, so the POP3 numbers follow the sending order.</summary>
+        // Waits for delivery, so the POP3 numbers follow the sending order.
         private static void Send(string subject, params string[] attachments)
         {
             int count = Pop3(p => p.Count);
             var info = new MailMessageInfo { MailTo = Address, MsgSubject = subject, MsgContent = subject + " body" };
-            foreach (string attachment in attachments)
-                info.AddAttachment(attachment);
+            Array.ForEach(attachments, info.AddAttachment);
             Assert.True(Mails().Send(info));
             WaitFor(count + 1);
         }
@@ -87,7 +80,7 @@ namespace Tests
         [DllImport("libc")]
         private static extern int readlink(string path, byte[] buffer, int size);
 
-        /// <summary>This process's open sockets that are established TCP connections to port 110.</summary>
+        // This process's sockets that are established TCP connections to port 110.
         private static int Pop3Connections()
         {
             var sockets = new HashSet<string>(File.ReadLines("/proc/net/tcp").Skip(1)
@@ -102,9 +95,9 @@ namespace Tests
         }
 
         [Fact]
-        public void Send_MailWithTwoAttachmentsArrivesWithHeadersAndLoginNameAsSender()
+        public void Send_TwoAttachmentsArriveWithHeadersAndLoginNameAsSender()
         {
-            var info = new MailMessageInfo { MailTo = Address, MsgSubject = "Grüße", MsgContent = "Grüße aus OpenMails", MailCharset = "iso-8859-1" };
+            var info = new MailMessageInfo { MailTo = Address, MsgSubject = "Grüße", MsgContent = "Grüße 2", MailCharset = "iso-8859-1" };
             info.AddAttachment(TempFile("a.txt", "first"));
             info.AddAttachment(TempFile("b.csv", "1;2"));
             OpenMails mails = Mails();
@@ -114,13 +107,12 @@ namespace Tests
             MimeMessage mail = Pop3(p => p.GetMessage(0));
             Assert.Equal("Grüße", mail.Subject);
             TextPart body = mail.BodyParts.OfType<TextPart>().Single(p => !p.IsAttachment);
-            Assert.Equal("Grüße aus OpenMails", body.Text);
+            Assert.Equal("Grüße 2", body.Text);
             Assert.Equal("iso-8859-1", body.ContentType.Charset);
             Assert.Equal(User, mail.From.Mailboxes.Single().LocalPart);
             Assert.StartsWith(User, mail.Headers["Disposition-Notification-To"]);
             Assert.Equal("1", mail.Headers["ReturnReceipt"]);
-            Assert.Equal(new[] { "a.txt:first", "b.csv:1;2" },
-                mail.Attachments.OfType<TextPart>().Select(p => p.FileName + ":" + p.Text));
+            Assert.Equal(new[] { "a.txt:first", "b.csv:1;2" }, mail.Attachments.OfType<TextPart>().Select(p => p.FileName + ":" + p.Text));
 
             Assert.False(mails.Send(new MailMessageInfo { MailTo = "nosuchuser@localhost", MsgSubject = "x" }));
             Assert.StartsWith("Smtp error occured: ", mails.ErrorMessage);
@@ -129,7 +121,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Receive_TakesNewMailOnlyNewestFirstAndSavesAttachments()
+        public void Receive_NewMailOnlyNewestFirstWithAttachments()
         {
             Send("r1", TempFile("r1.txt", "attached"));
             Thread.Sleep(1100); // the Date header has whole seconds, and IsNewMail compares times
@@ -153,7 +145,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Receive_MatchingTitleAtMostMaxCountAndDeletes()
+        public void Receive_MatchingTitleMaxCountAndDeletes()
         {
             foreach (string subject in new[] { "order-1", "order-2", "order-3", "news" })
                 Send(subject);
@@ -173,7 +165,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Receive_WrongPasswordFailsWithErrorAndClosesConnection()
+        public void Receive_WrongPasswordFailsAndClosesConnection()
         {
             int open = Pop3Connections();
             OpenMails mails = Mails("wrong-pw");
