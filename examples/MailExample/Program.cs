@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Evvabex.SystemFramework.Net.Mail;
 using XMailUtil;
 using NotesMail;
@@ -11,6 +12,8 @@ namespace MailExample
     ///   jmail send SUBJECT CONTENT | jmail receive [TITLE_PREFIX] [NUMBER|all] | jmail getmail
     ///   notes send SUBJECT CONTENT TO [ATTACHMENT...] | notes receive [TITLE_PREFIX] [delete]
     ///   notesmail send SUBJECT CONTENT TO[,TO...] [ATTACHMENT]
+    ///   openmail send SUBJECT CONTENT [TO [ATTACHMENT...]] | openmail receive [TITLE_PREFIX] [delete|NUMBER|all]
+    /// With no TO, mail goes to the POP3 user's own mailbox.
     /// </summary>
     public static class Program
     {
@@ -20,6 +23,8 @@ namespace MailExample
             {
                 Console.WriteLine("usage: MailExample.exe xmail send SUBJECT CONTENT | xmail receive [TITLE_PREFIX] [delete] | xmail delete");
                 Console.WriteLine("       MailExample.exe jmail send SUBJECT CONTENT | jmail receive [TITLE_PREFIX] [NUMBER|all] | jmail getmail");
+                Console.WriteLine("       MailExample.exe openmail send SUBJECT CONTENT [TO [ATTACHMENT...]] | openmail receive [TITLE_PREFIX] [delete]");
+                Console.WriteLine("       MailExample.exe notes send SUBJECT CONTENT TO [ATTACHMENT...] | notes receive [TITLE_PREFIX] [delete] | notesmail send SUBJECT CONTENT TO[,TO...] [ATTACHMENT]");
                 return 2;
             }
             if (args[0] == "notesmail") return NotesMailSend(args);
@@ -29,6 +34,7 @@ namespace MailExample
                 case "xmail": mails = new XMails(); break;
                 case "jmail": mails = new JMails(); break;
                 case "notes": mails = new LotusNotes(); break;
+                case "openmail": mails = new OpenMails(); break;
                 default: Console.WriteLine("unknown transport: " + args[0]); return 2;
             }
             mails.SMTP_Server = MailConfig.GetConfig(MailServerType.Smtp);
@@ -55,7 +61,11 @@ namespace MailExample
                     int.TryParse(Arg(args, 3), out delMsgID);
                     ok = mails.Receive(message, Arg(args, 3) == "all", delMsgID);
                     foreach (MailMessageInfo mail in mails.MessageQueue)
+                    {
                         Console.WriteLine("{0}\t{1}\t{2}\t{3}", mail.MessageID, mail.MailFrom, mail.MsgSubject, mail.MsgContent);
+                        foreach (string file in mail.AttachmentFiles ?? new List<string>())
+                            Console.WriteLine("{0}\tattachment: {1}", mail.MessageID, file);
+                    }
                     break;
                 case "delete":
                     ok = mails.DeleteInboxMail(true);
