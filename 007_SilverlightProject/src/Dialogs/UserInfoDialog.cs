@@ -311,12 +311,12 @@ namespace SilverlightProject.Dialogs
                 {
                     if (txt_Name.Text.Trim().Length > 0)
                     {
-                        _parameter = _parameter + "and XingM like '%" + txt_Name.Text.Trim().Replace("'", "''") + "%'";
+                        _parameter = _parameter + " and XingM like '%" + txt_Name.Text.Trim().Replace("'", "''") + "%'";
                     }
 
                     if (txt_Phone.Text.Trim().Length > 0)
                     {
-                        _parameter = _parameter + "and Phone like '%" + txt_Phone.Text.Trim().Replace("'", "''") + "%'";
+                        _parameter = _parameter + " and Phone like '%" + txt_Phone.Text.Trim().Replace("'", "''") + "%'";
                     }
 
                     if (LoadData != null) LoadData(_parameter, null);
