@@ -48,7 +48,7 @@ namespace SilverlightProject.Dialogs
 
             pnl_Main = new StackPanel
             {
-                Orientation = Orientation.Horizontal,
+                Orientation = Orientation.Vertical,
                 Width = 360,
                 Height = 248
             };
