@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Evvabex.SystemFramework.Net.Mail;
-using MailKit.Net.Pop3;
-using MailKit.Security;
 using MimeKit;
 using Xunit;
 
@@ -19,10 +16,11 @@ namespace Tests
         private const string User = "jmailuser", Password = "jmailuser-pw", Address = "jmailuser@localhost";
 
         private readonly JMails mails = NewJMails();
+        private static readonly Pop3Box box = new Pop3Box(User, Password);
 
         public JMailsTests()
         {
-            Mailbox(true);
+            box.Empty();
         }
 
         private static JMails NewJMails()
@@ -35,42 +33,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// The mailbox's mails, read straight over POP3; empty: deletes them all.
-        /// </summary>
-        private static List<MimeMessage> Mailbox(bool empty)
-        {
-            using (var pop3 = new Pop3Client())
-            {
-                pop3.Connect("127.0.0.1", 110, SecureSocketOptions.None);
-                pop3.Authenticate(User, Password);
-                var all = new List<MimeMessage>();
-                for (int i = 0; i < pop3.Count; i++)
-                {
-                    all.Add(pop3.GetMessage(i));
-                    if (empty) pop3.DeleteMessage(i);
-                }
-                pop3.Disconnect(true);
-                return all;
-            }
-        }
-
-        /// <summary>
         /// Sends the subjects through JMails and waits until Postfix has delivered them.
         /// </summary>
         private void Deliver(params string[] subjects)
         {
             foreach (string subject in subjects)
                 Assert.True(mails.Send(new MailMessageInfo { MailFrom = Address, MailTo = Address, MsgSubject = subject, MsgContent = subject + " body" }), mails.ErrorMessage);
-            WaitFor(subjects.Length);
-        }
-
-        /// <summary>
-        /// Postfix delivers asynchronously: polls the mailbox (10 s at most) until count mails are there.
-        /// </summary>
-        private static void WaitFor(int count)
-        {
-            for (int i = 0; i < 50 && Mailbox(false).Count < count; i++)
-                Thread.Sleep(200);
+            box.WaitFor(subjects.Length);
         }
 
         [Fact]
@@ -78,9 +47,9 @@ namespace Tests
         {
             var message = new MailMessageInfo { MailFrom = "sender@localhost", MailTo = Address, MsgSubject = "Grüße", MsgContent = "Café ü", MailCharset = "iso-8859-1", IPriority = 1 };
             Assert.True(mails.Send(message), mails.ErrorMessage);
-            WaitFor(1);
+            box.WaitFor(1);
 
-            MimeMessage mail = Assert.Single(Mailbox(false));
+            MimeMessage mail = Assert.Single(box.Messages());
             Assert.Equal("Grüße", mail.Subject);
             Assert.Equal("Café ü", mail.TextBody.TrimEnd());
             Assert.Equal("sender@localhost", mail.From.Mailboxes.Single().Address);
@@ -104,7 +73,7 @@ namespace Tests
             Assert.Contains("No." + queued.MessageID + ":order-1", receiving);
             Assert.Equal(2, receiving.Count);
             Assert.Same(queued, Assert.Single(received));
-            Assert.Equal(2, Mailbox(false).Count);
+            Assert.Equal(2, box.Messages().Count);
         }
 
         [Fact]
@@ -114,10 +83,10 @@ namespace Tests
             Assert.True(mails.Receive(new MailMessageInfo(), false, 2));
             string second = mails.MessageQueue.Single(m => m.MessageID == 2).MsgSubject;
 
-            Assert.Equal(new[] { "a", "b", "c" }.Where(s => s != second), Mailbox(false).Select(m => m.Subject).OrderBy(s => s));
+            Assert.Equal(new[] { "a", "b", "c" }.Where(s => s != second), box.Messages().Select(m => m.Subject).OrderBy(s => s));
 
             Assert.True(NewJMails().Receive(new MailMessageInfo(), true, 0));
-            Assert.Empty(Mailbox(false));
+            Assert.Empty(box.Messages());
         }
 
         [Fact]

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using Evvabex.SystemFramework.Net.Mail;
-using MailKit.Net.Pop3;
-using MailKit.Security;
 using MimeKit;
 using Xunit;
 
@@ -17,12 +15,13 @@ namespace Tests
     public class OpenMailsTests : IDisposable
     {
         private const string User = "openmailuser", Password = "openmailuser-pw", Address = "openmailuser@localhost";
+        private static readonly Pop3Box box = new Pop3Box(User, Password);
         private readonly string dir = Path.Combine(Path.GetTempPath(), "openmails-" + Guid.NewGuid().ToString("N"));
 
         public OpenMailsTests()
         {
             Directory.CreateDirectory(dir);
-            Pop3(p => { for (int i = 0; i < p.Count; i++) p.DeleteMessage(i); return 0; });
+            box.Empty();
         }
 
         public void Dispose()
@@ -36,38 +35,19 @@ namespace Tests
             return new OpenMails { SMTP_Server = smtp, POP3_Server = new MailServerInfo { MailServer = "127.0.0.1", MailPort = 110, ServerUsername = User, ServerPassword = pop3Password } };
         }
 
-        private static T Pop3<T>(Func<Pop3Client, T> use)
-        {
-            using (var client = new Pop3Client())
-            {
-                client.Connect("127.0.0.1", 110, SecureSocketOptions.None);
-                client.Authenticate(User, Password);
-                T result = use(client);
-                client.Disconnect(true);
-                return result;
-            }
-        }
-
         private static string[] Subjects()
         {
-            return Pop3(p => Enumerable.Range(0, p.Count).Select(i => p.GetMessageHeaders(i)[HeaderId.Subject]).ToArray());
-        }
-
-        // Postfix delivers in the background: waits at most 10 s.
-        private static void WaitFor(int count)
-        {
-            for (int i = 0; i < 50 && Pop3(p => p.Count) < count; i++)
-                Thread.Sleep(200);
+            return box.Use(p => Enumerable.Range(0, p.Count).Select(i => p.GetMessageHeaders(i)[HeaderId.Subject]).ToArray());
         }
 
         // Waits for delivery, so the POP3 numbers follow the sending order.
         private static void Send(string subject, params string[] attachments)
         {
-            int count = Pop3(p => p.Count);
+            int count = box.Use(p => p.Count);
             var info = new MailMessageInfo { MailTo = Address, MsgSubject = subject, MsgContent = subject + " body" };
             Array.ForEach(attachments, info.AddAttachment);
             Assert.True(Mails().Send(info));
-            WaitFor(count + 1);
+            box.WaitFor(count + 1);
         }
 
         private string TempFile(string name, string content)
@@ -103,8 +83,8 @@ namespace Tests
             OpenMails mails = Mails();
             Assert.True(mails.Send(info), mails.ErrorMessage);
 
-            WaitFor(1);
-            MimeMessage mail = Pop3(p => p.GetMessage(0));
+            box.WaitFor(1);
+            MimeMessage mail = box.Use(p => p.GetMessage(0));
             Assert.Equal("Grüße", mail.Subject);
             TextPart body = mail.BodyParts.OfType<TextPart>().Single(p => !p.IsAttachment);
             Assert.Equal("Grüße 2", body.Text);
