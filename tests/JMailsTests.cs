@@ -90,9 +90,17 @@ namespace Tests
         }
 
         [Fact]
-        public void GetMail_MapsSubjectToBodyAndIsEmptyWhenServerUnreachable()
+        public void GetMail_MapsSubjectToBodySkipsNoSubjectAndIsEmptyWhenServerUnreachable()
         {
             Deliver("hello");
+            var noSubject = new MimeMessage(new[] { MailboxAddress.Parse(Address) }, new[] { MailboxAddress.Parse(Address) }, "", new TextPart("plain") { Text = "no subject" });
+            noSubject.Headers.Remove(HeaderId.Subject);
+            using (var smtp = new MailKit.Net.Smtp.SmtpClient())
+            {
+                smtp.Connect("127.0.0.1", 25, MailKit.Security.SecureSocketOptions.None);
+                smtp.Send(noSubject);
+            }
+            box.WaitFor(2);
             Dictionary<string, string> got = mails.GetMail("127.0.0.1", User, Password, 110);
             Assert.Equal("hello body", got["hello"].TrimEnd());
             Assert.Single(got);

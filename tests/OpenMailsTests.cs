@@ -113,6 +113,7 @@ namespace Tests
             Assert.True(mails.Receive(message, false, 0), mails.ErrorMessage);
             Assert.Equal(new[] { "2:r2:r2 body", "1:r1:r1 body" }, mails.MessageQueue.Select(m => m.MessageID + ":" + m.MsgSubject + ":" + m.MsgContent.TrimEnd()));
             Assert.Equal("2", message.MsgContent);
+            Assert.Equal(new[] { "r2", "r1" }, mails.ReturnReceipt); // Send asks for a read receipt
             string saved = Path.Combine(mails.AttachmentPath, "r1.txt");
             Assert.Equal(new[] { saved }, mails.MessageQueue[1].AttachmentFiles);
             Assert.Equal("attached", File.ReadAllText(saved));

@@ -50,6 +50,8 @@ namespace Tests
             Assert.Equal(new[] { 1, 3 }, UserList(Clause("", "1380013")));
             Assert.Equal(new[] { 1 }, UserList(Clause("张", "138")));
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, UserList("1=1"));
+            // Sex and age range, as the dialog adds them.
+            Assert.Equal(new[] { 1, 3 }, UserList("1=1 and XingB = '男' and NianL >= '20' and NianL <= '100'"));
         }
 
         [Fact]

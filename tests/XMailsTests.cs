@@ -68,13 +68,15 @@ namespace Tests
         }
 
         [Fact]
-        public void DeleteInboxMail_EmptiesReceiveFolderAndKeepsSendFolder()
+        public void DeleteInboxMail_DeletesMatchingOrAllAndKeepsSendFolder()
         {
             Inbox("a", "1");
             Inbox("b", "2");
-            var sender = new XMails();
+            var sender = new XMails { MatchingTitle = "a" };
             Assert.True(sender.Send(new MailMessageInfo { MsgSubject = "kept", MsgContent = "x" }));
 
+            Assert.True(sender.DeleteInboxMail(false));
+            Assert.Equal(new[] { Path.Combine(receiveDir, "b.txt") }, Directory.GetFiles(receiveDir));
             Assert.True(sender.DeleteInboxMail(true));
 
             Assert.Empty(Directory.GetFiles(receiveDir));

@@ -52,6 +52,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                 {
                     // POP3 message numbers are 1-based, so i runs from 1 to Count inclusive.
                     objMsg = objPOP3.Messages[i];
+                    bool _blnDeleted = false;
 
                     // A message with no body or no subject is neither reported nor queued, but it
                     // can still be deleted by delMsgID.
@@ -79,17 +80,19 @@ namespace Evvabex.SystemFramework.Net.Mail
                             CurrentMailInfo = _mailmessage;
 
                             if (ReceiveAndDelete)
+                            {
                                 objPOP3.DeleteSingleMessage(i);
+                                _blnDeleted = true;
+                            }
                         }
                     }
 
 
 
                     // Runs for every message, matched or not, so a message can be deleted by its
-                    // position even when its subject does not match. It is skipped when
-                    // ReceiveAndDelete is on, because a matched message at that position was
-                    // already deleted above.
-                    if (i == delMsgID && delMsgID > 0 && !ReceiveAndDelete)
+                    // position even when its subject does not match. It is skipped when the
+                    // message at that position was already deleted above.
+                    if (i == delMsgID && delMsgID > 0 && !_blnDeleted)
                        objPOP3.DeleteSingleMessage(i);//删除指定id邮件
                 }
 
@@ -128,29 +131,34 @@ namespace Evvabex.SystemFramework.Net.Mail
            {
                objPOP3.Connect(I_UserName, I_UserPwd, I_MailServer, I_Port);
            }
-           catch
+           catch (System.Exception ex)
            {
-               // A failed connect gives an empty dictionary, the same as an empty mailbox.
+               // A failed connect gives an empty dictionary, with the error in ErrorMessage.
+               ErrorMessage = ex.Message;
                return _mailmessages;
            }
           
+           try
+           {
            // Loop through the Messge objects in the Messages collection.
            for (int i = 1; i <= objPOP3.Count; i++)
            {
                objMsg = objPOP3.Messages[i];
 
-               if (objMsg.Body != null)
+               if (objMsg.Body != null && objMsg.Subject != null)
                {
                    // Subjects are the keys, so only the first message with a given subject is
-                   // kept. A null subject would make ContainsKey throw.
+                   // kept. A message with no subject is skipped, as in Receive.
                    if (!_mailmessages.ContainsKey(objMsg.Subject))
                        _mailmessages.Add(objMsg.Subject, objMsg.Body);
                }
 
            }
-
-
-           objPOP3.Disconnect();
+           }
+           finally
+           {
+               objPOP3.Disconnect();
+           }
 
            
 

@@ -32,12 +32,12 @@ namespace Evvabex.SystemFramework.Net.Mail
         }
 
         /// <summary>
-        /// Opens the session only once; later calls reuse ns and ndb even if the POP3 settings
-        /// change.
+        /// Opens the session until it has opened the database; later calls reuse ns and ndb even if
+        /// the POP3 settings change.
         /// </summary>
         private void InitConfig()
         {
-            if (ns == null)
+            if (ns == null || ndb == null)
             {
                 ns = new NotesSession();
                 ns.Initialize(POP3_Server.ServerPassword);

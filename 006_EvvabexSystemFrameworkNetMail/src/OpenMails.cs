@@ -87,8 +87,8 @@ namespace Evvabex.SystemFramework.Net.Mail
             try
             {
                 client.Connect(POP3_Server.MailServer, POP3_Server.MailPort, false);
-                client.Authenticate(POP3_Server.ServerUsername, POP3_Server.ServerPassword);
                 isconnection = true;
+                client.Authenticate(POP3_Server.ServerUsername, POP3_Server.ServerPassword);
 
                 int mailCount =client.GetMessageCount();
                 //需要删除的邮件数 - 旧邮件
@@ -150,7 +150,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                         }
                         mail.MailFrom = mailx.Headers.From.Address;
 
-                        if (mailx.Headers.ReplyTo != null)
+                        if (mailx.Headers.DispositionNotificationTo != null)
                         {
                             this.ReturnReceipt.Add(mail.MsgSubject);
                         }
@@ -193,7 +193,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                     // Explicit deletion of delMsgID only applies when ReceiveAndDelete has not
                     // already deleted the message. It takes effect only if the loop reaches that
                     // number before breaking.
-                    if (i == delMsgID && delMsgID > 0 && !ReceiveAndDelete)
+                    if (i == delMsgID && delMsgID > 0 && !(ReceiveAndDelete && mailx != null))
                         client.DeleteMessage(i);
 
 

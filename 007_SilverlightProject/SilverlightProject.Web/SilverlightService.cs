@@ -10,7 +10,7 @@ namespace SilverlightProject.Web
     /// </summary>
     public class SilverlightService : ISilverlightService
     {
-        private const string Select = "select UserID, XingM, Phone from TB_zdgl_Users where ";
+        private const string Select = "select UserID, XingM, Phone, XingB, NianL from TB_zdgl_Users where ";
         private static readonly object Creating = new object();
 
         /// <summary>The rows matching strWhere, a where clause as the client builds it.</summary>
@@ -41,7 +41,9 @@ namespace SilverlightProject.Web
                         {
                             UserID = Convert.ToInt32(reader["UserID"]),
                             XingM = reader["XingM"] as string,
-                            Phone = reader["Phone"] as string
+                            Phone = reader["Phone"] as string,
+                            XingB = reader["XingB"] as string,
+                            NianL = Convert.ToInt32(reader["NianL"])
                         });
                     }
                 }

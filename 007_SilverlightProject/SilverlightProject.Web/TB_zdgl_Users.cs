@@ -16,5 +16,13 @@ namespace SilverlightProject.Web
 
         [DataMember]
         public string Phone { get; set; }
+
+        /// <summary>Sex: 男 or 女.</summary>
+        [DataMember]
+        public string XingB { get; set; }
+
+        /// <summary>Age.</summary>
+        [DataMember]
+        public int NianL { get; set; }
     }
 }

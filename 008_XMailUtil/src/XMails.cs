@@ -73,7 +73,8 @@ namespace XMailUtil
         /// 删除收件箱邮件
         public override bool DeleteInboxMail(bool isAll) 
         {
-            // Empties the Receive folder; isAll is not consulted.
+            // Empties the Receive folder; with isAll false, only the files whose subject starts
+            // with MatchingTitle (all of them when it is empty), as Receive picks them.
             MailPath = @"..\XMail\Receive";
             bool exists = Directory.Exists(MailPath);
             if (!exists) return false;
@@ -81,7 +82,8 @@ namespace XMailUtil
             for (int i = 0; i < files.Length; i++)
             {
                 string fileName = files[i];
-                File.Delete(fileName);
+                if (isAll || string.IsNullOrEmpty(MatchingTitle) || Path.GetFileNameWithoutExtension(fileName).StartsWith(MatchingTitle))
+                    File.Delete(fileName);
             };
             return true;
             

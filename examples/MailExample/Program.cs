@@ -74,7 +74,7 @@ namespace MailExample
                     MailServerInfo pop3 = mails.POP3_Server;
                     foreach (var mail in ((JMails)mails).GetMail(pop3.MailServer, pop3.ServerUsername, pop3.ServerPassword, pop3.MailPort))
                         Console.WriteLine("{0} -> {1}", mail.Key, mail.Value);
-                    ok = true;
+                    ok = string.IsNullOrEmpty(mails.ErrorMessage);
                     break;
                 default: Console.WriteLine("unknown command: " + args[1]); return 2;
             }

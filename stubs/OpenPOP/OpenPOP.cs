@@ -22,20 +22,9 @@ namespace OpenPOP.POP3
             client.Connect(host, port, useSsl ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
         }
 
-        /// <summary>
-        /// A refused login closes the connection: callers disconnect only after a login succeeded.
-        /// </summary>
         public void Authenticate(string user, string password)
         {
-            try
-            {
-                client.Authenticate(user, password);
-            }
-            catch
-            {
-                client.Disconnect(false);
-                throw;
-            }
+            client.Authenticate(user, password);
         }
 
         public int GetMessageCount()
@@ -81,15 +70,15 @@ namespace OpenPOP.MIME.Header
             Subject = headers[HeaderId.Subject];
             Date = headers[HeaderId.Date];
             From = MailAddress.Read(headers[HeaderId.From]);
-            ReplyTo = MailAddress.Read(headers[HeaderId.ReplyTo]);
+            DispositionNotificationTo = MailAddress.Read(headers[HeaderId.DispositionNotificationTo]);
         }
 
         public string Subject { get; }
         /// <summary>The Date header's own text.</summary>
         public string Date { get; }
         public MailAddress From { get; }
-        /// <summary>Null when the mail has no Reply-To.</summary>
-        public MailAddress ReplyTo { get; }
+        /// <summary>Null when the mail asks for no read receipt (no Disposition-Notification-To).</summary>
+        public MailAddress DispositionNotificationTo { get; }
     }
 
     public class MailAddress

@@ -121,7 +121,7 @@ namespace SilverlightProject.Dialogs
 
             
             StackPanel sp = new StackPanel { 
-                Orientation = Orientation.Vertical, 
+                Orientation = Orientation.Horizontal, 
                 HorizontalAlignment=HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center
             };
@@ -198,7 +198,7 @@ namespace SilverlightProject.Dialogs
 
             sp = new StackPanel
             {
-                Orientation = Orientation.Vertical,
+                Orientation = Orientation.Horizontal,
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center
             };
@@ -317,6 +317,26 @@ namespace SilverlightProject.Dialogs
                     if (txt_Phone.Text.Trim().Length > 0)
                     {
                         _parameter = _parameter + " and Phone like '%" + txt_Phone.Text.Trim().Replace("'", "''") + "%'";
+                    }
+
+                    if (rbtn_Man.IsChecked == true)
+                    {
+                        _parameter = _parameter + " and XingB = '男'";
+                    }
+
+                    if (rbtn_Woman.IsChecked == true)
+                    {
+                        _parameter = _parameter + " and XingB = '女'";
+                    }
+
+                    if (txt_Age0.Text.Trim().Length > 0)
+                    {
+                        _parameter = _parameter + " and NianL >= '" + txt_Age0.Text.Trim().Replace("'", "''") + "'";
+                    }
+
+                    if (txt_Age1.Text.Trim().Length > 0)
+                    {
+                        _parameter = _parameter + " and NianL <= '" + txt_Age1.Text.Trim().Replace("'", "''") + "'";
                     }
 
                     if (LoadData != null) LoadData(_parameter, null);

@@ -73,6 +73,14 @@ namespace SilverlightProject.Pages
 
         private void client_GetUserListCompleted(object sender, GetUserListCompletedEventArgs e)
         {
+            SilverlightServiceClient client = (SilverlightServiceClient)sender;
+            if (e.Error != null)
+            {
+                client.Abort();
+                MessageBox.Show(e.Error.Message, "错误", MessageBoxButton.OK);
+                return;
+            }
+            client.CloseAsync();
             myGrd.ItemsSource = e.Result as ObservableCollection<TB_zdgl_Users>;
         }
     }

@@ -7,10 +7,16 @@ namespace SilverlightProject.SilverlightServiceReference {
     public partial class TB_zdgl_Users : object {
         
         [System.Runtime.Serialization.DataMemberAttribute()]
+        public int NianL { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
         public string Phone { get; set; }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public int UserID { get; set; }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string XingB { get; set; }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
         public string XingM { get; set; }
