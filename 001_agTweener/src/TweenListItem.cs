@@ -167,8 +167,8 @@ namespace agTweener
             if (completing)
                 currentInterval = timeframe;
             // The Equations class wants values in seconds, so we'll convert this to a double
-            double time = (double)currentInterval.TotalMilliseconds / 1000;
-            double duration = (double)timeframe.TotalMilliseconds / 1000;
+            double time = currentInterval.TotalMilliseconds / 1000;
+            double duration = timeframe.TotalMilliseconds / 1000;
 
             /*
              * Special handling of these properties - must be in Silverlight dependency properties to run animations.
