@@ -10,10 +10,10 @@ namespace Evvabex.SystemFramework.Net.Mail
            jmail.Message objJmsg = new jmail.Message();
      
            objJmsg.From = ((MailMessageInfo)message).MailFrom;
-           objJmsg.Subject = ((MailMessageInfo)message).MsgSubject;
+           objJmsg.Subject = message.MsgSubject;
            objJmsg.Charset = ((MailMessageInfo)message).MailCharset;
            objJmsg.Priority = ((MailMessageInfo)message).IPriority;
-           objJmsg.Body = ((MailMessageInfo)message).MsgContent;
+           objJmsg.Body = message.MsgContent;
            objJmsg.AddRecipient(((MailMessageInfo)message).MailTo, "", "");
            objJmsg.ISOEncodeHeaders = false;
            try
@@ -36,18 +36,18 @@ namespace Evvabex.SystemFramework.Net.Mail
         public override bool Receive(ISysMsg message, bool delMail, int delMsgID)
         {
             jmail.POP3 objPOP3 = new jmail.POP3();
-            jmail.Message objMsg = new jmail.Message();
+            jmail.Message objMsg;
 
-            bool _blnConected = false;
+            bool _blnConnected = false;
             try
             {
                 objPOP3.Connect(POP3_Server.ServerUsername, POP3_Server.ServerPassword, POP3_Server.MailServer, POP3_Server.MailPort);
-                _blnConected = true; 
+                _blnConnected = true; 
 
                 // An empty or null MatchingTitle accepts every message.
                 bool _blnIsMatching = !string.IsNullOrEmpty(MatchingTitle);
 
-                 // Loop through the Messge objects in the Messages collection.
+                 // Loop through the Message objects in the Messages collection.
                 for (int i = 1; i <= objPOP3.Count; i++)
                 {
                     // POP3 message numbers are 1-based, so i runs from 1 to Count inclusive.
@@ -114,7 +114,7 @@ namespace Evvabex.SystemFramework.Net.Mail
             {
                 // Disconnect only after Connect succeeded, so a failed connect does not throw a
                 // second time from the finally block.
-                if (_blnConected)
+                if (_blnConnected)
                     objPOP3.Disconnect();
             }
           
@@ -126,7 +126,7 @@ namespace Evvabex.SystemFramework.Net.Mail
        {
            System.Collections.Generic.Dictionary<string, string> _mailmessages = new System.Collections.Generic.Dictionary<string, string>();
            jmail.POP3 objPOP3 = new jmail.POP3();
-           jmail.Message objMsg = new jmail.Message();
+           jmail.Message objMsg;
            try
            {
                objPOP3.Connect(I_UserName, I_UserPwd, I_MailServer, I_Port);
@@ -140,7 +140,7 @@ namespace Evvabex.SystemFramework.Net.Mail
           
            try
            {
-           // Loop through the Messge objects in the Messages collection.
+           // Loop through the Message objects in the Messages collection.
            for (int i = 1; i <= objPOP3.Count; i++)
            {
                objMsg = objPOP3.Messages[i];
