@@ -79,8 +79,8 @@ namespace Evvabex.SystemFramework.Net.Mail
                     }
 
                     // The recipients passed to Send are read back from the stored SendTo item.
-                    object recievers = nd.GetItemValue("SendTo");
-                    nd.Send(false, ref recievers);
+                    object receivers = nd.GetItemValue("SendTo");
+                    nd.Send(false, ref receivers);
                     nd = null;
                     return true;
                 }
@@ -97,7 +97,7 @@ namespace Evvabex.SystemFramework.Net.Mail
         {
             ReceiveInit();
 
-            int reveCount = 0;
+            int receivedCount = 0;
             bool hasMatchPrefix = !string.IsNullOrEmpty(MatchingTitle);
             Debug.WriteLine("开始检查邮件");
 
@@ -112,28 +112,28 @@ namespace Evvabex.SystemFramework.Net.Mail
 
                     int no = 1;
                     
-                    DateTime time = DateTime.Now.AddDays(-1);
+                    DateTime time;
 
                     // Walks the inbox from newest to oldest; no counts position from the newest
                     // mail, starting at 1, and is the MessageID handed out and matched against
                     // delMsgID.
                     while (doc != null)
                     {
-                        MailMessageInfo client = new MailMessageInfo();
+                        MailMessageInfo mail = new MailMessageInfo();
 
-                        client.MsgSubject = (doc.GetItemValue("Subject") as object[])[0].ToString();
-                        client.MailFrom = (doc.GetItemValue("From") as object[])[0].ToString();
+                        mail.MsgSubject = (doc.GetItemValue("Subject") as object[])[0].ToString();
+                        mail.MailFrom = (doc.GetItemValue("From") as object[])[0].ToString();
                         NotesItem itBody = doc.GetFirstItem("Body");
-                        client.MsgContent = itBody == null ? "" : itBody.Text;
+                        mail.MsgContent = itBody == null ? "" : itBody.Text;
                         object returnValue = doc.GetItemValue("ReturnReceipt");
                         // ReturnReceipt holds subjects, not ids, so two requests with the same
                         // subject add the same string twice.
                         if (returnValue != null)
                         {
                             var v = ((object[])returnValue)[0].ToString();
-                            if (v == "1") ReturnReceipt.Add(client.MsgSubject);
+                            if (v == "1") ReturnReceipt.Add(mail.MsgSubject);
                         }
-                        message.MsgSubject = string.Concat("No.", no, ":", client.MsgSubject);
+                        message.MsgSubject = string.Concat("No.", no, ":", mail.MsgSubject);
 
                         this.Receiving(message);
 
@@ -141,11 +141,10 @@ namespace Evvabex.SystemFramework.Net.Mail
                         // the message is still processed.
                         if (DateTime.TryParse((doc.GetItemValue("PostedDate") as object[])[0].ToString(), out time))
                         {
-                            client.Time = time;
-                            Debug.WriteLine("Post Date:" + client.Time.ToString());
-                            var serverUser = POP3_Server.ServerUsername;
+                            mail.Time = time;
+                            Debug.WriteLine("Post Date:" + mail.Time.ToString());
                             //如果需要检查新邮件，并且最新邮件与当前比已收信息较旧，则退出
-                            if (!IsNewMail(time, serverUser, no))
+                            if (!IsNewMail(time, POP3_Server.ServerUsername, no))
                                 break;
                         }
                         else
@@ -154,14 +153,14 @@ namespace Evvabex.SystemFramework.Net.Mail
                         }
 
                         // An empty or null MatchingTitle accepts every subject.
-                        if (!hasMatchPrefix || (hasMatchPrefix && client.MsgSubject.StartsWith(MatchingTitle)))
+                        if (!hasMatchPrefix || (hasMatchPrefix && mail.MsgSubject.StartsWith(MatchingTitle)))
                         {
-                            reveCount += 1;
-                            client.MessageID = no;
+                            receivedCount += 1;
+                            mail.MessageID = no;
 
                             if (message.MsgType == SystemConst.WCF_MAIL_FLAG)
                             {
-                                client.MsgContent = client.MsgContent.Replace("\r\n", "");
+                                mail.MsgContent = mail.MsgContent.Replace("\r\n", "");
                             }
 
                             //附件
@@ -186,16 +185,16 @@ namespace Evvabex.SystemFramework.Net.Mail
                                         // the same name is written to the same path.
                                         string attPath = this.AttachmentPath + "/" + attName;
                                         EO.ExtractFile(attPath);
-                                        client.AddAttachment(attPath);
+                                        mail.AddAttachment(attPath);
                                     }
 
                                 }
                             }
 
-                            MessageQueue.Add(client);
-                            base.Received(client);
+                            MessageQueue.Add(mail);
+                            base.Received(mail);
 
-                            this.CurrentMailInfo = client;
+                            this.CurrentMailInfo = mail;
 
                             if (ReceiveAndDelete)
                             {
@@ -224,7 +223,7 @@ namespace Evvabex.SystemFramework.Net.Mail
 
                         no++;
                         // At most CHECK_MAIL_MAX_COUNT matching messages are taken a pass.
-                        if (reveCount >= this.CHECK_MAIL_MAX_COUNT)
+                        if (receivedCount >= this.CHECK_MAIL_MAX_COUNT)
                             break;
                     }
                 }
@@ -241,7 +240,7 @@ namespace Evvabex.SystemFramework.Net.Mail
             }
             
             Debug.WriteLine("检查结束");
-            message.MsgContent = reveCount.ToString();
+            message.MsgContent = receivedCount.ToString();
             return true;
         }
 
