@@ -1,6 +1,5 @@
 using System;
 using Domino;
-using System.Windows.Forms;
 
 namespace NotesMail
 {
@@ -16,10 +15,9 @@ namespace NotesMail
         {
             NotesSession ns = new NotesSession();
             ns.Initialize(password);
-            NotesDbDirectory directory;
             // An empty server name means the local machine, so the mail database comes from the
             // local client setup.
-            directory = ns.GetDbDirectory("");
+            NotesDbDirectory directory = ns.GetDbDirectory("");
             this.ndb = directory.OpenMailDatabase();
         }
 
@@ -34,11 +32,10 @@ namespace NotesMail
             this.doc.ReplaceItemValue("postDate", System.DateTime.Now.ToString());
             NotesRichTextItem rtfBody = doc.CreateRichTextItem("Body");
             rtfBody.AppendText(body);
-            NotesRichTextItem rtf;
             // A null or empty path means no attachment item is created at all.
             if (!string.IsNullOrEmpty(notesAttachment))
             {
-                rtf = this.doc.CreateRichTextItem("attachment");
+                NotesRichTextItem rtf = this.doc.CreateRichTextItem("attachment");
                 rtf.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", notesAttachment, "attachment");
             }
             // The recipients are read back from the stored SendTo item and passed explicitly, so
@@ -57,10 +54,9 @@ namespace NotesMail
             this.doc.ReplaceItemValue("postDate", System.DateTime.Now.ToString());
             NotesRichTextItem rtfBody = doc.CreateRichTextItem("Body");
             rtfBody.AppendText(body);
-            NotesRichTextItem rtf;
             if (!string.IsNullOrEmpty(notesAttachment))
             {
-                rtf = this.doc.CreateRichTextItem("attachment");
+                NotesRichTextItem rtf = this.doc.CreateRichTextItem("attachment");
                 rtf.EmbedObject(EMBED_TYPE.EMBED_ATTACHMENT, "", notesAttachment, "attachment");
             }
             object o = doc.GetItemValue("SendTo");
