@@ -14,46 +14,40 @@ namespace Evvabex.SystemFramework.Net.Mail
 		{
 			this.ErrorMessage = "";
 
-			MailMessageInfo x = (MailMessageInfo)message;
+			MailMessageInfo msg = (MailMessageInfo)message;
 
 			try
 			{
-				string host = SMTP_Server.MailServer;
-				int port = SMTP_Server.MailPort;
-
 				// Falls back to the login name as the sender, which also becomes the read-receipt
 				// address.
-				string from = string.IsNullOrEmpty(x.MailFrom) ? SMTP_Server.ServerUsername : x.MailFrom;
-				string to = x.MailTo;
-				string msgSubject = x.MsgSubject;
-				string msgBody = x.MsgContent;
+				string from = string.IsNullOrEmpty(msg.MailFrom) ? SMTP_Server.ServerUsername : msg.MailFrom;
 
 				// Address checking in OpenSmtp is turned off globally here, so malformed
 				// recipients are rejected by the server rather than locally.
 				SmtpConfig.VerifyAddresses = false;
 				//Create new mail with a custom header
-				MailMessage mail = new MailMessage(from, to);
+				MailMessage mail = new MailMessage(from, msg.MailTo);
 
-                mail.Charset = x.MailCharset;
-                mail.Subject = msgSubject;
+                mail.Charset = msg.MailCharset;
+                mail.Subject = msg.MsgSubject;
                 //回执邮件
                 mail.AddCustomHeader("Disposition-Notification-To", from);
                 //失败回复
                 mail.AddCustomHeader("ReturnReceipt", "1");
-                mail.Body = msgBody;
+                mail.Body = msg.MsgContent;
                 mail.Priority = MailPriority.High;
 
 				//Add attachments if any
-				if (x.AttachmentFiles != null)
+				if (msg.AttachmentFiles != null)
 				{
-					foreach (string attachment in x.AttachmentFiles)
+					foreach (string attachment in msg.AttachmentFiles)
 					{
 						mail.AddAttachment(attachment);
 					}
 				}
 
 				//Create a connection to the mail server
-				Smtp _smtp = new Smtp(host, port);
+				Smtp _smtp = new Smtp(SMTP_Server.MailServer, SMTP_Server.MailPort);
 				//User and password for connection must be set if the SMTP server requires authentication
 				_smtp.Username = SMTP_Server.ServerUsername;
 				_smtp.Password = SMTP_Server.ServerPassword;
@@ -99,7 +93,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                 // numbers are newer, so the first message that is not new can stop the scan.
                 for (int i = mailCount; i >= 1; i--)
                 {
-					OpenPOP.MIME.Message mailx = null;
+					OpenPOP.MIME.Message popMessage = null;
 					try{
                     OpenPOP.MIME.Header.MessageHeader messageHeader = client.GetMessageHeaders(i);
 
@@ -111,9 +105,8 @@ namespace Evvabex.SystemFramework.Net.Mail
                     {
                         Debug.WriteLine(recvDate);
 
-                        string username = POP3_Server.ServerUsername;
                         //check is new mail
-                        if (!base.IsNewMail(recvDate, username, i))
+                        if (!base.IsNewMail(recvDate, POP3_Server.ServerUsername, i))
                             break;
                     }
                     else
@@ -126,7 +119,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                     // case-sensitive.
                     if (!checkTitle || (checkTitle && messageHeader.Subject.StartsWith(this.MatchingTitle)))
                     {
-                        mailx = client.GetMessage(i);
+                        popMessage = client.GetMessage(i);
 					}
 					}
 					catch(Exception ex)
@@ -134,36 +127,36 @@ namespace Evvabex.SystemFramework.Net.Mail
 						
 						this.ErrorMessage = ex.Message;
 					}
-                    // mailx stays null when the subject does not match or the header or body fetch
-                    // threw. Such messages count towards delMailCount, not newMailCount.
-                    if (mailx!=null)
+                    // popMessage stays null when the subject does not match or the header or body
+                    // fetch threw. Such messages count towards delMailCount, not newMailCount.
+                    if (popMessage!=null)
                     {
                         newMailCount++;
                         MailMessageInfo mail = new MailMessageInfo();
                         mail.MessageID = i;
-                        mail.MsgSubject = mailx.Headers.Subject;
-                        if (mailx.MessageBody.Count > 0)
+                        mail.MsgSubject = popMessage.Headers.Subject;
+                        if (popMessage.MessageBody.Count > 0)
                         {
                             // When the body has several parts, only the last one is kept as the
                             // content.
-                            mail.MsgContent = mailx.MessageBody[mailx.MessageBody.Count - 1];
+                            mail.MsgContent = popMessage.MessageBody[popMessage.MessageBody.Count - 1];
                         }
-                        mail.MailFrom = mailx.Headers.From.Address;
+                        mail.MailFrom = popMessage.Headers.From.Address;
 
-                        if (mailx.Headers.DispositionNotificationTo != null)
+                        if (popMessage.Headers.DispositionNotificationTo != null)
                         {
                             this.ReturnReceipt.Add(mail.MsgSubject);
                         }
 
-                        int attCount = mailx.Attachments.Count;
+                        int attCount = popMessage.Attachments.Count;
                         if (attCount > 0)
                         {
                             for (int x = 0; x < attCount; x++)
                             {
                                 //Attachment files other than the body.eml file.
-                                if (!mailx.Attachments[x].ContentFileName.Equals("body.eml"))
+                                if (!popMessage.Attachments[x].ContentFileName.Equals("body.eml"))
                                 {
-                                    string fileName = Path.GetFileName(mailx.Attachments[x].ContentFileName);
+                                    string fileName = Path.GetFileName(popMessage.Attachments[x].ContentFileName);
                                     // Path.GetFileName strips any directory part of the attachment
                                     // name so a file cannot be written outside AttachmentPath.
                                     // Empty, "." and ".." names are skipped.
@@ -173,7 +166,7 @@ namespace Evvabex.SystemFramework.Net.Mail
 
                                     // An attachment with the same name as an earlier one
                                     // overwrites that file.
-                                    mailx.Attachments[x].SaveToFile(fullname);
+                                    popMessage.Attachments[x].SaveToFile(fullname);
                                     mail.AddAttachment(fullname);
                                 }
                             }
@@ -193,7 +186,7 @@ namespace Evvabex.SystemFramework.Net.Mail
                     // Explicit deletion of delMsgID only applies when ReceiveAndDelete has not
                     // already deleted the message. It takes effect only if the loop reaches that
                     // number before breaking.
-                    if (i == delMsgID && delMsgID > 0 && !(ReceiveAndDelete && mailx != null))
+                    if (i == delMsgID && delMsgID > 0 && !(ReceiveAndDelete && popMessage != null))
                         client.DeleteMessage(i);
 
 
