@@ -15,7 +15,7 @@ namespace SilverlightProject.Dialogs
         private StackPanel pnl_Bottom;
         private Border _border;
         private Button btn_Cancel;
-        private Button btn_Serach;
+        private Button btn_Search;
         private TextBox txt_Name;
         private RadioButton rbtn_Man;
         private RadioButton rbtn_Woman;
@@ -73,8 +73,7 @@ namespace SilverlightProject.Dialogs
             _main_Grid.RowDefinitions.Add(new RowDefinition {Height=new GridLength(36) });
 
             //1
-            TextBlock tb;
-            tb = new TextBlock
+            TextBlock tb = new TextBlock
             {
                 Text = "客户管理基本信息查询",
                 FontSize = 22,
@@ -236,7 +235,7 @@ namespace SilverlightProject.Dialogs
             _main_Grid.Children.Add(sp);
 
             //6
-            btn_Serach = new Button
+            btn_Search = new Button
             {
                 Content = "查  询",
                 Width = 100,
@@ -247,9 +246,9 @@ namespace SilverlightProject.Dialogs
                 HorizontalAlignment =HorizontalAlignment.Center,
                 VerticalAlignment =VerticalAlignment.Top
             };
-            btn_Serach.Click += new RoutedEventHandler(Button_Click);
-            btn_Serach.SetGridColumnSpan(5, 0, 2);
-            _main_Grid.Children.Add(btn_Serach);
+            btn_Search.Click += new RoutedEventHandler(Button_Click);
+            btn_Search.SetGridColumnSpan(5, 0, 2);
+            _main_Grid.Children.Add(btn_Search);
 
             _border = new Border
             {
@@ -295,8 +294,8 @@ namespace SilverlightProject.Dialogs
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            bool falg = false;
-            if (sender.Equals(btn_Serach))
+            bool searched = false;
+            if (sender.Equals(btn_Search))
             {
                 _parameter = "1=1";
                 if (txt_Name.Text.Trim().Length < 1
@@ -341,14 +340,14 @@ namespace SilverlightProject.Dialogs
 
                     if (LoadData != null) LoadData(_parameter, null);
                 }
-                falg = true;
+                searched = true;
             }
 
 
-            Cartoon(0.2, falg);
+            Cartoon(0.2, searched);
         }
 
-        private void Cartoon(double t, bool b)
+        private void Cartoon(double t, bool searched)
         {
             btn_Cancel.Content = _place ? "显示查询" : "关闭查询";
             btn_Cancel.Click -= Button_Click;
@@ -365,7 +364,7 @@ namespace SilverlightProject.Dialogs
                 ScaleY = 1,
                 time = t
             };
-            agTweener.Tweener.addTween(pnl_Main, pa, cover_Cartoon, b, "");
+            agTweener.Tweener.addTween(pnl_Main, pa, cover_Cartoon, searched, "");
             _place = !_place;
         }
 
@@ -379,9 +378,9 @@ namespace SilverlightProject.Dialogs
         {
             if ((bool)args[0])
             {
-                btn_Serach.IsEnabled = false;
+                btn_Search.IsEnabled = false;
 
-                btn_Serach.IsEnabled = true;
+                btn_Search.IsEnabled = true;
             }
             var timer = new DispatcherTimer { Interval = new TimeSpan(0, 0, 0, 0, 100) };
             timer.Tick += cover_Tick;
