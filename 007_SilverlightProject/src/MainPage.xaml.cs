@@ -26,10 +26,10 @@ namespace SilverlightProject
 		/// </summary>
 		private void InitData()
 		{
-			XElement xre = XElement.Load("SiteMap.xml");
+			XElement siteMap = XElement.Load("SiteMap.xml");
 
-			List<TreeViewModel> lstMoel = LoadData( xre );
-			treeView.DataContext = lstMoel;
+			List<TreeViewModel> lstModel = LoadData( siteMap );
+			treeView.DataContext = lstModel;
 		}
 
 		private List<TreeViewModel> LoadData( XElement root )
