@@ -17,7 +17,7 @@ namespace XMailUtil
         public string MailPath = @"..\XMail";
 
         /// 初始化操作
-        private void init()
+        private void Init()
         {
             if (!Directory.Exists(MailPath)) Directory.CreateDirectory(MailPath);
         }
@@ -26,7 +26,7 @@ namespace XMailUtil
         public override bool Send(ISysMsg message)
         {
             MailPath = @"..\XMail\Send";
-            init();
+            Init();
             // The trailing separator keeps a sibling folder such as "Send2" from passing the
             // prefix check below.
             string baseDir = Path.GetFullPath(MailPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
@@ -42,17 +42,15 @@ namespace XMailUtil
         public override bool Receive(ISysMsg message,bool delMail,int delMsgID)
         {
             MailPath = @"..\XMail\Receive";
-            init();
-            bool titleFlag; string fileName;MailMessageInfo info;
-            bool exists = Directory.Exists(MailPath);
-            if (!exists) return false;
+            Init();
+            if (!Directory.Exists(MailPath)) return false;
             // A null or empty MatchingTitle accepts every file. The match is case-sensitive.
-            titleFlag = !string.IsNullOrEmpty(MatchingTitle);
+            bool titleFlag = !string.IsNullOrEmpty(MatchingTitle);
             string[] files = Directory.GetFiles(MailPath);
             for (int i = 0; i < files.Length; i++)
             {
-                fileName = files[i];
-                info = new MailMessageInfo();
+                string fileName = files[i];
+                MailMessageInfo info = new MailMessageInfo();
                 info.MsgSubject = Path.GetFileNameWithoutExtension(fileName);
                 info.MsgContent = File.ReadAllText(fileName);
                 //判断该邮件标题是否需要指定的标题
@@ -65,7 +63,7 @@ namespace XMailUtil
                     if (ReceiveAndDelete) File.Delete(fileName);
                 }
               
-            };
+            }
             return true;
             
         }
@@ -76,15 +74,14 @@ namespace XMailUtil
             // Empties the Receive folder; with isAll false, only the files whose subject starts
             // with MatchingTitle (all of them when it is empty), as Receive picks them.
             MailPath = @"..\XMail\Receive";
-            bool exists = Directory.Exists(MailPath);
-            if (!exists) return false;
+            if (!Directory.Exists(MailPath)) return false;
             string[] files = Directory.GetFiles(MailPath);
             for (int i = 0; i < files.Length; i++)
             {
                 string fileName = files[i];
                 if (isAll || string.IsNullOrEmpty(MatchingTitle) || Path.GetFileNameWithoutExtension(fileName).StartsWith(MatchingTitle))
                     File.Delete(fileName);
-            };
+            }
             return true;
             
         }
