@@ -21,5 +21,17 @@ for u in mailuser jmailuser openmailuser; do
     echo "$u:$u-pw" | chpasswd
 done
 
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 postfix status >/dev/null 2>&1 || postfix start
-pgrep -x dovecot >/dev/null || dovecot
+if ! listening 110; then
+    # A Dovecot left by the package install may run without POP3, or its master be gone but not
+    # yet reaped: stop it, and start again until the old one has left.
+    dovecot stop 2>/dev/null || true
+    for _ in $(seq 30); do dovecot 2>/dev/null && break; sleep 1; done
+fi
+for _ in $(seq 30); do
+    listening 25 && listening 110 && exit 0
+    sleep 1
+done
+echo "SMTP on 127.0.0.1:25 or POP3 on 127.0.0.1:110 did not answer" >&2
+exit 1
